@@ -1,0 +1,222 @@
+namespace BancoDados
+{
+    using System;
+    using System.Drawing;
+    using System.Web;
+    using System.Web.SessionState;
+    using System.Web.UI;
+    using System.Web.UI.WebControls;
+    using System.Web.UI.HtmlControls;
+    using System.Text;
+    using System.Data;
+    using System.Runtime.CompilerServices;
+    using FirebirdSql.Data.Firebird;
+
+    using System.Runtime.InteropServices;
+    using Borland.Delphi;
+    using Borland.Vcl.Design;
+
+    using global::Borland.Vcl;
+    using global::Borland.Vcl.Units;
+
+    using BancoDados.Units;
+
+    /// <summary>
+    /// Staff search page. The department list is filled once, and the search shows the employees of
+    /// the ticked departments.
+    /// </summary>
+    [TUnitName("BancoDados")]
+    public class TWebForm2 : Page
+    {
+        [CLSCompliant(false)]
+        [ComVisible(false)]
+        public new class TWebForm2ClassRef : TClass
+        {
+            public new virtual object CreateInstance()
+            {
+                var Result = new TWebForm2();
+                return Result;
+            }
+            public static TWebForm2.TWebForm2ClassRef ClassInstance;
+            public TWebForm2ClassRef()
+            {
+                FInstanceTypeHandle = typeof(global::BancoDados.TWebForm2).TypeHandle;
+            }
+            static TWebForm2ClassRef()
+            {
+                ClassInstance = new TWebForm2ClassRef();
+                RuntimeHelpers.RunClassConstructor(typeof(global::BancoDados.TWebForm2).TypeHandle);
+            }
+        }
+        protected DropDownList DropDepartamento;
+        protected Button btnPesquisar;
+        protected Label lblDepartamento;
+        protected DataGrid gridEmployee;
+        protected CheckBoxList cblDepartamentos;
+        protected Button btnLimpa;
+        protected Button btnSelecionarTodos;
+        protected DataGrid gridEmployee2;
+        private void InitializeComponent()
+        {
+            this.btnLimpa.Click += new EventHandler(this.btnLimpa_Click);
+            this.btnSelecionarTodos.Click += new EventHandler(this.btnSelecionarTodos_Click);
+            this.btnPesquisar.Click += new EventHandler(this.btnPesquisar_Click);
+            this.gridEmployee.SelectedIndexChanged += new EventHandler(this.gridEmployee_SelectedIndexChanged);
+            this.Load += new EventHandler(this.Page_Load);
+        }
+        private void btnPesquisar_Click(object sender, EventArgs e)
+        {
+            int T1;
+            int T2;
+            StringBuilder Sql2;
+            var Connection1 = new FbConnection();
+            var DataAdapter1 = new FbDataAdapter();
+            var COmmand1 = new FbCommand();
+            Connection1.ConnectionString = "User=SYSDBA;Password=YOUR_PASSWORD;Database=C:\\Program Files\\Firebird\\Firebird_2_0\\examples\\empbuild\\EMPLOYEE.FDB;DataSource=;Port=3050;Dialect=3;Charset=NONE;Role=;Connection lifetime=0;Connection timeout=15;Pooling=True;Packet Size=8192;Server Type=0";
+            Connection1.Open();
+            DataAdapter1.SelectCommand = COmmand1;
+            DataAdapter1.SelectCommand.Connection = Connection1;
+            FbDataReader DataReader1;
+            StringBuilder sql = new StringBuilder();
+            sql.Append("Select Emp_No, First_Name, Last_Name from Employee ");
+            Sql2 = new StringBuilder();
+            Sql2.Append(" where Dept_no in (");
+            {
+                // Counted loop over every item; the body is skipped when the list is empty.
+                T1 = cblDepartamentos.Items.Count - 1;
+                T2 = 0;
+                if (T1 >= T2)
+                {
+                    T1 = T1 + 1;
+                    do {
+                        if (cblDepartamentos.Items[T2].Selected)
+                        {
+                            string cod_departamento = cblDepartamentos.Items[T2].Value;
+                            // Each parameter name comes from the item's index, so names never
+                            // repeat. For example, ticking items 0 and 2 gives "@dept0,@dept2,".
+                            string cod_departamento_s = "@dept" + System.Convert.ToString(T2);
+                            // Department codes go in as parameter values and are never pasted into
+                            // the SQL text.
+                            COmmand1.Parameters.Add(cod_departamento_s, cod_departamento);
+                            Sql2.Append(cod_departamento_s + ",");
+                        }
+                        T2 = T2 + 1;
+                    } while(!(T2 == T1));
+                }
+            }
+            Sql2.Append(')');
+            // Removes the trailing comma before the closing bracket. For example,
+            // "(@dept0,@dept2,)" becomes "(@dept0,@dept2)".
+            Sql2 = Sql2.Replace(",)", ")");
+            sql.Append(Sql2);
+            COmmand1.CommandText = sql.ToString();
+            DataReader1 = COmmand1.ExecuteReader();
+            gridEmployee.Visible = true;
+            gridEmployee2.Visible = true;
+            lblDepartamento.Visible = true;
+            gridEmployee.DataSource = DataReader1;
+            gridEmployee2.DataSource = DataReader1;
+            // Both grids share one forward-only reader, and gridEmployee2 is bound first.
+            gridEmployee2.DataBind();
+            gridEmployee.DataBind();
+            // The message text comes from the rows that ended up in gridEmployee, for example
+            // "Existem 5 funcionários." when five rows were bound.
+            lblDepartamento.Text = string.Concat("Existem ", System.Convert.ToString(gridEmployee.Items.Count), " funcionários.");
+            DataReader1.Close();
+            Connection1.Close();
+        }
+        private void btnLimpa_Click(object sender, EventArgs e)
+        {
+            ChecarDepartamentos(false);
+        }
+        private void btnSelecionarTodos_Click(object sender, EventArgs e)
+        {
+            ChecarDepartamentos(true);
+        }
+        private void gridEmployee_SelectedIndexChanged(object sender, EventArgs e)
+        {
+        }
+        private void Page_Load(object sender, EventArgs e)
+        {
+            // Runs only on the first request. On postbacks the ticked boxes and the list items
+            // come back from view state, so a rebind here would wipe the user's choices.
+            if (!Page.IsPostBack)
+            {
+                var Connection1 = new FbConnection();
+                var DataAdapter1 = new FbDataAdapter();
+                var COmmand1 = new FbCommand();
+                Connection1.ConnectionString = "User=SYSDBA;Password=YOUR_PASSWORD;Database=C:\\Program Files\\Firebird\\Firebird_2_0\\examples\\empbuild\\EMPLOYEE.FDB;DataSource=;Port=3050;Dialect=3;Charset=NONE;Role=;Connection lifetime=0;Connection timeout=15;Pooling=True;Packet Size=8192;Server Type=0";
+                Connection1.Open();
+                DataAdapter1.SelectCommand = COmmand1;
+                DataAdapter1.SelectCommand.Connection = Connection1;
+                DataAdapter1.SelectCommand.CommandText = "Select * from Department order by Department";
+                var DataSet1 = new DataSet();
+                // Fill opens and closes nothing extra here because the connection is already open.
+                // The finally block below closes it.
+                DataAdapter1.Fill(DataSet1, "Departamentos");
+                try
+                {
+                    CheckBoxList listaDepartamentos = cblDepartamentos;
+                    listaDepartamentos.DataTextField = "Department";
+                    listaDepartamentos.DataValueField = "Dept_No";
+                    listaDepartamentos.DataSource = DataSet1;
+                    cblDepartamentos.DataBind();
+                    DropDownList comboDepartamentos = DropDepartamento;
+                    // Cleared first so that binding replaces any items declared in the page markup
+                    // instead of adding to them.
+                    comboDepartamentos.Items.Clear();
+                    comboDepartamentos.DataTextField = "Department";
+                    comboDepartamentos.DataValueField = "Dept_No";
+                    comboDepartamentos.DataSource = DataSet1;
+                    DropDepartamento.DataBind();
+                }
+                finally
+                {
+                    Connection1.Close();
+                }
+            }
+        }
+        protected override void OnInit(EventArgs e)
+        {
+            InitializeComponent();
+            base.OnInit(e);
+        }
+
+        /// <summary>
+        /// Ticks or clears every department. Clearing also hides gridEmployee and the count label,
+        /// while gridEmployee2 keeps its visibility.
+        /// </summary>
+        public void ChecarDepartamentos(bool AChecar)
+        {
+            int T3;
+            int T4;
+            {
+                T3 = cblDepartamentos.Items.Count - 1;
+                T4 = 0;
+                if (T3 >= T4)
+                {
+                    T3 = T3 + 1;
+                    do {
+                        cblDepartamentos.Items[T4].Selected = AChecar;
+                        T4 = T4 + 1;
+                    } while(!(T4 == T3));
+                }
+            }
+            if (!AChecar)
+            {
+                gridEmployee.Visible = false;
+                lblDepartamento.Visible = false;
+            }
+        }
+
+        static TWebForm2()
+        {
+            // Runs the unit's class constructor so that unit-level initialization happens before
+            // the page class is used.
+            RuntimeHelpers.RunClassConstructor(typeof(global::BancoDados.Units.BancoDados).TypeHandle);
+        }
+        public TWebForm2()
+        {
+        }
+    }
+}
