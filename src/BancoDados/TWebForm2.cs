@@ -10,7 +10,8 @@ namespace BancoDados
     using System.Text;
     using System.Data;
     using System.Runtime.CompilerServices;
-    using FirebirdSql.Data.Firebird;
+    using FirebirdSql.Data.FirebirdClient;
+    using System.Web.Configuration;
 
     using System.Runtime.InteropServices;
     using Borland.Delphi;
@@ -72,7 +73,7 @@ namespace BancoDados
             var Connection1 = new FbConnection();
             var DataAdapter1 = new FbDataAdapter();
             var COmmand1 = new FbCommand();
-            Connection1.ConnectionString = "User=SYSDBA;Password=YOUR_PASSWORD;Database=C:\\Program Files\\Firebird\\Firebird_2_0\\examples\\empbuild\\EMPLOYEE.FDB;DataSource=;Port=3050;Dialect=3;Charset=NONE;Role=;Connection lifetime=0;Connection timeout=15;Pooling=True;Packet Size=8192;Server Type=0";
+            Connection1.ConnectionString = WebConfigurationManager.ConnectionStrings["Employee"].ConnectionString;
             Connection1.Open();
             DataAdapter1.SelectCommand = COmmand1;
             DataAdapter1.SelectCommand.Connection = Connection1;
@@ -111,12 +112,14 @@ namespace BancoDados
             sql.Append(Sql2);
             COmmand1.CommandText = sql.ToString();
             DataReader1 = COmmand1.ExecuteReader();
+            // The rows are loaded once into a table, so both grids get every row.
+            var Employees1 = new DataTable();
+            Employees1.Load(DataReader1);
             gridEmployee.Visible = true;
             gridEmployee2.Visible = true;
             lblDepartamento.Visible = true;
-            gridEmployee.DataSource = DataReader1;
-            gridEmployee2.DataSource = DataReader1;
-            // Both grids share one forward-only reader, and gridEmployee2 is bound first.
+            gridEmployee.DataSource = Employees1;
+            gridEmployee2.DataSource = Employees1;
             gridEmployee2.DataBind();
             gridEmployee.DataBind();
             // The message text comes from the rows that ended up in gridEmployee, for example
@@ -145,7 +148,7 @@ namespace BancoDados
                 var Connection1 = new FbConnection();
                 var DataAdapter1 = new FbDataAdapter();
                 var COmmand1 = new FbCommand();
-                Connection1.ConnectionString = "User=SYSDBA;Password=YOUR_PASSWORD;Database=C:\\Program Files\\Firebird\\Firebird_2_0\\examples\\empbuild\\EMPLOYEE.FDB;DataSource=;Port=3050;Dialect=3;Charset=NONE;Role=;Connection lifetime=0;Connection timeout=15;Pooling=True;Packet Size=8192;Server Type=0";
+                Connection1.ConnectionString = WebConfigurationManager.ConnectionStrings["Employee"].ConnectionString;
                 Connection1.Open();
                 DataAdapter1.SelectCommand = COmmand1;
                 DataAdapter1.SelectCommand.Connection = Connection1;
