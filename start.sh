@@ -3,6 +3,7 @@
 # database and the SYSDBA password that site/Web.config names, builds the site, then starts
 # fastcgi-mono-server4 behind nginx. Run as root; running it again does no harm.
 set -eu
+export DEBIAN_FRONTEND=noninteractive
 cd "$(dirname "$0")"
 PORT=${PORT:-8080}
 FASTCGI_PORT=${FASTCGI_PORT:-9000}
