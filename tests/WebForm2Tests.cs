@@ -99,6 +99,9 @@ namespace BancoDados.Tests
             Assert.Contains("<span id=\"lblDepartamento\">Existem " + Employees.Count + " funcionários.</span>", Page);
             Assert.Equal(new[] { "600", "900" }, Ticked(Page));
             Assert.Equal(21, CheckBoxes(Page).Count);
+            var Nothing = PostBack(Page, "btnPesquisar");
+            Assert.Empty(GridEmployees(Nothing, "gridEmployee"));
+            Assert.Contains("<span id=\"lblDepartamento\">Existem 0 funcionários.</span>", Nothing);
         }
 
         [Fact]

@@ -109,24 +109,35 @@ namespace BancoDados
             // Removes the trailing comma before the closing bracket. For example,
             // "(@dept0,@dept2,)" becomes "(@dept0,@dept2)".
             Sql2 = Sql2.Replace(",)", ")");
+            // With nothing ticked the list would be empty, which Firebird refuses; "(NULL)" matches
+            // no department, so the search shows no employees.
+            Sql2 = Sql2.Replace("()", "(NULL)");
             sql.Append(Sql2);
             COmmand1.CommandText = sql.ToString();
-            DataReader1 = COmmand1.ExecuteReader();
-            // The rows are loaded once into a table, so both grids get every row.
-            var Employees1 = new DataTable();
-            Employees1.Load(DataReader1);
-            gridEmployee.Visible = true;
-            gridEmployee2.Visible = true;
-            lblDepartamento.Visible = true;
-            gridEmployee.DataSource = Employees1;
-            gridEmployee2.DataSource = Employees1;
-            gridEmployee2.DataBind();
-            gridEmployee.DataBind();
-            // The message text comes from the rows that ended up in gridEmployee, for example
-            // "Existem 5 funcionários." when five rows were bound.
-            lblDepartamento.Text = string.Concat("Existem ", System.Convert.ToString(gridEmployee.Items.Count), " funcionários.");
-            DataReader1.Close();
-            Connection1.Close();
+            // The finally block closes the connection, and with it the reader, when the query or a
+            // binding throws.
+            try
+            {
+                DataReader1 = COmmand1.ExecuteReader();
+                // The rows are loaded once into a table, so both grids get every row.
+                var Employees1 = new DataTable();
+                Employees1.Load(DataReader1);
+                gridEmployee.Visible = true;
+                gridEmployee2.Visible = true;
+                lblDepartamento.Visible = true;
+                gridEmployee.DataSource = Employees1;
+                gridEmployee2.DataSource = Employees1;
+                gridEmployee2.DataBind();
+                gridEmployee.DataBind();
+                // The message text comes from the rows that ended up in gridEmployee, for example
+                // "Existem 5 funcionários." when five rows were bound.
+                lblDepartamento.Text = string.Concat("Existem ", System.Convert.ToString(gridEmployee.Items.Count), " funcionários.");
+                DataReader1.Close();
+            }
+            finally
+            {
+                Connection1.Close();
+            }
         }
         private void btnLimpa_Click(object sender, EventArgs e)
         {
