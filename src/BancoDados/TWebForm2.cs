@@ -72,10 +72,10 @@ namespace BancoDados
             StringBuilder Sql2;
             var Connection1 = new FbConnection();
             var DataAdapter1 = new FbDataAdapter();
-            var COmmand1 = new FbCommand();
+            var Command1 = new FbCommand();
             Connection1.ConnectionString = WebConfigurationManager.ConnectionStrings["Employee"].ConnectionString;
             Connection1.Open();
-            DataAdapter1.SelectCommand = COmmand1;
+            DataAdapter1.SelectCommand = Command1;
             DataAdapter1.SelectCommand.Connection = Connection1;
             FbDataReader DataReader1;
             StringBuilder sql = new StringBuilder();
@@ -98,7 +98,7 @@ namespace BancoDados
                             string cod_departamento_s = "@dept" + System.Convert.ToString(T2);
                             // Department codes go in as parameter values and are never pasted into
                             // the SQL text.
-                            COmmand1.Parameters.Add(cod_departamento_s, cod_departamento);
+                            Command1.Parameters.Add(cod_departamento_s, cod_departamento);
                             Sql2.Append(cod_departamento_s + ",");
                         }
                         T2 = T2 + 1;
@@ -113,12 +113,12 @@ namespace BancoDados
             // no department, so the search shows no employees.
             Sql2 = Sql2.Replace("()", "(NULL)");
             sql.Append(Sql2);
-            COmmand1.CommandText = sql.ToString();
+            Command1.CommandText = sql.ToString();
             // The finally block closes the connection, and with it the reader, when the query or a
             // binding throws.
             try
             {
-                DataReader1 = COmmand1.ExecuteReader();
+                DataReader1 = Command1.ExecuteReader();
                 // The rows are loaded once into a table, so both grids get every row.
                 var Employees1 = new DataTable();
                 Employees1.Load(DataReader1);
@@ -158,10 +158,10 @@ namespace BancoDados
             {
                 var Connection1 = new FbConnection();
                 var DataAdapter1 = new FbDataAdapter();
-                var COmmand1 = new FbCommand();
+                var Command1 = new FbCommand();
                 Connection1.ConnectionString = WebConfigurationManager.ConnectionStrings["Employee"].ConnectionString;
                 Connection1.Open();
-                DataAdapter1.SelectCommand = COmmand1;
+                DataAdapter1.SelectCommand = Command1;
                 DataAdapter1.SelectCommand.Connection = Connection1;
                 DataAdapter1.SelectCommand.CommandText = "Select * from Department order by Department";
                 var DataSet1 = new DataSet();
