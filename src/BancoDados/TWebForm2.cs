@@ -170,18 +170,16 @@ namespace BancoDados
                 DataAdapter1.Fill(DataSet1, "Departamentos");
                 try
                 {
-                    CheckBoxList listaDepartamentos = cblDepartamentos;
-                    listaDepartamentos.DataTextField = "Department";
-                    listaDepartamentos.DataValueField = "Dept_No";
-                    listaDepartamentos.DataSource = DataSet1;
+                    cblDepartamentos.DataTextField = "Department";
+                    cblDepartamentos.DataValueField = "Dept_No";
+                    cblDepartamentos.DataSource = DataSet1;
                     cblDepartamentos.DataBind();
-                    DropDownList comboDepartamentos = DropDepartamento;
                     // Cleared first so that binding replaces any items declared in the page markup
                     // instead of adding to them.
-                    comboDepartamentos.Items.Clear();
-                    comboDepartamentos.DataTextField = "Department";
-                    comboDepartamentos.DataValueField = "Dept_No";
-                    comboDepartamentos.DataSource = DataSet1;
+                    DropDepartamento.Items.Clear();
+                    DropDepartamento.DataTextField = "Department";
+                    DropDepartamento.DataValueField = "Dept_No";
+                    DropDepartamento.DataSource = DataSet1;
                     DropDepartamento.DataBind();
                 }
                 finally
