@@ -67,8 +67,6 @@ namespace BancoDados
         }
         private void btnPesquisar_Click(object sender, EventArgs e)
         {
-            int T1;
-            int T2;
             StringBuilder Sql2;
             var Connection1 = new FbConnection();
             var DataAdapter1 = new FbDataAdapter();
@@ -82,27 +80,18 @@ namespace BancoDados
             sql.Append("Select Emp_No, First_Name, Last_Name from Employee ");
             Sql2 = new StringBuilder();
             Sql2.Append(" where Dept_no in (");
+            for (var I = 0; I < cblDepartamentos.Items.Count; I++)
             {
-                // Counted loop over every item; the body is skipped when the list is empty.
-                T1 = cblDepartamentos.Items.Count - 1;
-                T2 = 0;
-                if (T1 >= T2)
+                if (cblDepartamentos.Items[I].Selected)
                 {
-                    T1 = T1 + 1;
-                    do {
-                        if (cblDepartamentos.Items[T2].Selected)
-                        {
-                            string cod_departamento = cblDepartamentos.Items[T2].Value;
-                            // Each parameter name comes from the item's index, so names never
-                            // repeat. For example, ticking items 0 and 2 gives "@dept0,@dept2,".
-                            string cod_departamento_s = "@dept" + System.Convert.ToString(T2);
-                            // Department codes go in as parameter values and are never pasted into
-                            // the SQL text.
-                            Command1.Parameters.Add(cod_departamento_s, cod_departamento);
-                            Sql2.Append(cod_departamento_s + ",");
-                        }
-                        T2 = T2 + 1;
-                    } while(!(T2 == T1));
+                    string cod_departamento = cblDepartamentos.Items[I].Value;
+                    // Each parameter name comes from the item's index, so names never repeat. For
+                    // example, ticking items 0 and 2 gives "@dept0,@dept2,".
+                    string cod_departamento_s = "@dept" + System.Convert.ToString(I);
+                    // Department codes go in as parameter values and are never pasted into the SQL
+                    // text.
+                    Command1.Parameters.Add(cod_departamento_s, cod_departamento);
+                    Sql2.Append(cod_departamento_s + ",");
                 }
             }
             Sql2.Append(')');
@@ -200,19 +189,9 @@ namespace BancoDados
         /// </summary>
         public void ChecarDepartamentos(bool AChecar)
         {
-            int T3;
-            int T4;
+            for (var I = 0; I < cblDepartamentos.Items.Count; I++)
             {
-                T3 = cblDepartamentos.Items.Count - 1;
-                T4 = 0;
-                if (T3 >= T4)
-                {
-                    T3 = T3 + 1;
-                    do {
-                        cblDepartamentos.Items[T4].Selected = AChecar;
-                        T4 = T4 + 1;
-                    } while(!(T4 == T3));
-                }
+                cblDepartamentos.Items[I].Selected = AChecar;
             }
             if (!AChecar)
             {
